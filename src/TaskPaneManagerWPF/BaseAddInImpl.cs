@@ -16,7 +16,7 @@ namespace Telbeno.Zalsatia.TaskPaneManager
     {
         private static Microsoft.Office.Interop.Word.Application _wordApplication = null;
         private static Microsoft.Office.Tools.CustomTaskPaneCollection _officeTaskPanes = null;
-        private static Dictionary<Document, DocumentWrapper> _documentDictionary = new Dictionary<Document, DocumentWrapper>();
+        private static Dictionary<Document, DocumentWrapper> _documentDictionary = AddInContext.DocumentWrappers;
 
         public static Microsoft.Office.Interop.Word.Application WordApplication
         {
@@ -158,7 +158,7 @@ namespace Telbeno.Zalsatia.TaskPaneManager
         public DocumentWrapper GetDocumentWrapper(Document searchDoc)
         {
             DocumentWrapper dw = null;
-            if (AddinContext.DocumentWrappers.TryGetValue(searchDoc, out dw))
+            if (AddInContext.DocumentWrappers.TryGetValue(searchDoc, out dw))
                 return dw;
 
             return null;
@@ -191,7 +191,7 @@ namespace Telbeno.Zalsatia.TaskPaneManager
         private void RemoveOrphanDocuments()
         {
             List<Document> docs = new List<Document>();
-            foreach (KeyValuePair<Document, DocumentWrapper> kvp in AddinContext.DocumentWrappers)
+            foreach (KeyValuePair<Document, DocumentWrapper> kvp in AddInContext.DocumentWrappers)
             {
                 DocumentWrapper dw = kvp.Value;
                 Document doc = dw.Doc;
@@ -210,7 +210,7 @@ namespace Telbeno.Zalsatia.TaskPaneManager
             }
             foreach (Document doc in docs)
             {
-                AddinContext.DocumentWrappers.Remove(doc);
+                AddInContext.DocumentWrappers.Remove(doc);
             }
 
         }
@@ -219,10 +219,10 @@ namespace Telbeno.Zalsatia.TaskPaneManager
         {
             try
             {
-                if (!AddinContext.DocumentWrappers.ContainsKey(document))
+                if (!AddInContext.DocumentWrappers.ContainsKey(document))
                 {
                     DocumentWrapper dw = new DocumentWrapper(document, _tpc);
-                    AddinContext.DocumentWrappers.Add(document, dw);
+                    AddInContext.DocumentWrappers.Add(document, dw);
                 }
             }
             catch (Exception)
@@ -237,12 +237,12 @@ namespace Telbeno.Zalsatia.TaskPaneManager
         /// </summary>
         public void Shutdown()
         {
-            foreach (DocumentWrapper dw in AddinContext.DocumentWrappers.Values)
+            foreach (DocumentWrapper dw in AddInContext.DocumentWrappers.Values)
             {
                 dw.RemoveObjects();
             }
 
-            AddinContext.DocumentWrappers.Clear();
+            AddInContext.DocumentWrappers.Clear();
         }
 
         #region IDisposable Members

@@ -95,7 +95,7 @@ namespace Telbeno.Zalsatia.TaskPaneManager
 			CCFVisible = false;
 			CQVisible = false;
             TOAVisible = false;
-			Window window = AddinContext.WordApplication.ActiveWindow;
+			Window window = AddInContext.WordApplication.ActiveWindow;
 		}
 		#endregion
 
@@ -111,7 +111,7 @@ namespace Telbeno.Zalsatia.TaskPaneManager
 			// moving code to this location because standard and commenting have roughly the same code
 				if( TaskPane == null)
 				{
-					TaskPane = new TaskPaneController( this, AddinContext.OfficeTaskPanes, Doc.ActiveWindow, _tpc,  tpt);
+					TaskPane = new TaskPaneController( this, AddInContext.OfficeTaskPanes, Doc.ActiveWindow, _tpc,  tpt);
 				}
 				else
 				{
@@ -172,12 +172,12 @@ namespace Telbeno.Zalsatia.TaskPaneManager
 			// If the WordRake record exists but the user opens a document without doing WordRake, the special record always shows.
 			// This always happens for the screen shot and once or twice during a WordRake session. 
 			// Fixed by checking for and repairing the record after WordRake is done doing authoring.
-			string author = AddinContext.WordApplication.UserName;
-			string authorInitials = AddinContext.WordApplication.UserInitials;
+			string author = AddInContext.WordApplication.UserName;
+			string authorInitials = AddInContext.WordApplication.UserInitials;
 			if (string.IsNullOrEmpty(author) || author == "WordRake")
 			{
-				AddinContext.WordApplication.UserName = System.Environment.UserName;
-				AddinContext.WordApplication.UserInitials = System.Environment.UserName.Substring(0, 2).ToUpperInvariant();
+				AddInContext.WordApplication.UserName = System.Environment.UserName;
+				AddInContext.WordApplication.UserInitials = System.Environment.UserName.Substring(0, 2).ToUpperInvariant();
 			}
 		}
 
@@ -302,7 +302,7 @@ namespace Telbeno.Zalsatia.TaskPaneManager
 			OnClosing();
 
 			if( _taskPane != null)
-				AddinContext.OfficeTaskPanes.Remove( TaskPane.AddInTaskPane );
+				AddInContext.OfficeTaskPanes.Remove( TaskPane.AddInTaskPane );
 
 			_taskPane =  null;
 			_doc      = null;

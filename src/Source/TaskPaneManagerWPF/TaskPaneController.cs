@@ -364,7 +364,7 @@ namespace Telbeno.Zalsatia.TaskPaneManager
 					DeleteWPFTaskPane();
 					
 					AddInTaskPane.VisibleChanged -= AddInTaskPane_VisibleChanged;
-					AddinContext.OfficeTaskPanes.Remove( AddInTaskPane );
+					AddInContext.OfficeTaskPanes.Remove( AddInTaskPane );
 					AddInTaskPane = null;
 					IsTaskPaneObjectInitialized = false;
 				}

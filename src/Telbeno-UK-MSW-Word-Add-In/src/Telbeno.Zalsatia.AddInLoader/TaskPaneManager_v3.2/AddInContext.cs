@@ -1,4 +1,3 @@
-using Telbeno.Zalsatia.TaskPaneManager.View;
 using Microsoft.Office.Interop.Word;
 using Microsoft.Office.Tools;
 using System.Collections.Generic;
@@ -32,7 +31,7 @@ namespace Telbeno.Zalsatia.TaskPaneManager
             set { _officeTaskPanes = value; }
         }
 
-        public static Dictionary<Document, Telbeno.Zalsatia.TaskPaneManager.View.DocumentWrapper> DocumentWrappers
+        public static Dictionary<Document, DocumentWrapper> DocumentWrappers
         {
             get { return _documentDictionary; }
         }
