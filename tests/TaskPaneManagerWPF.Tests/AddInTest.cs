@@ -15,6 +15,19 @@ namespace Telbeno.Zalsatia.TaskPaneManager.Tests
         protected readonly Application Word = new Application();
         protected readonly BaseAddInImpl AddIn = new TestAddIn();
 
+        static AddInTest()
+        {
+            // mono has no WPF: the first method that mono compiles naming TaskPaneController throws
+            // TypeLoadException, once; later ones compile and run while no controller is made. Take it here.
+            try
+            {
+                new DocumentWrapper().RemoveTaskPane();
+            }
+            catch (TypeLoadException)
+            {
+            }
+        }
+
         protected AddInTest()
         {
             AddInContext.WordApplication = Word;

@@ -45,6 +45,7 @@ namespace Telbeno.Zalsatia.TaskPaneManager.Tests
             created.Close();
             Word.Documents.Add();
             Assert.Null(AddIn.GetDocumentWrapper(created));
+            Assert.Null(wrapper.Doc);
             Assert.Equal(2, AddInContext.DocumentWrappers.Count);
         }
 
