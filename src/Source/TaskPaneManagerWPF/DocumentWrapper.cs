@@ -248,6 +248,7 @@ namespace Telbeno.Zalsatia.TaskPaneManager
                         {
                             CCFVisible = false; CQVisible = false; TOAVisible = false;
                             _taskPane.Dispose();
+                            _taskPane = null;
                         }
                     }
 
