@@ -46,7 +46,7 @@ namespace Telbeno.Zalsatia.TaskPaneManager
             //Did we find it in our wrapper dictionary?
             if (foundIt)
             {
-                return (DocumentWrapper)docWrapper;
+                return docWrapper;
             }
             else
             {

@@ -173,7 +173,6 @@ namespace Telbeno.Zalsatia.TaskPaneManager
 			// This always happens for the screen shot and once or twice during a WordRake session. 
 			// Fixed by checking for and repairing the record after WordRake is done doing authoring.
 			string author = AddInContext.WordApplication.UserName;
-			string authorInitials = AddInContext.WordApplication.UserInitials;
 			if (string.IsNullOrEmpty(author) || author == "WordRake")
 			{
 				AddInContext.WordApplication.UserName = System.Environment.UserName;

@@ -278,10 +278,7 @@ namespace Telbeno.Zalsatia.TaskPaneManager
 		{
 			if( Closing != null )
 			{
-
-				EventArgs e = new EventArgs();
-
-                Closing( this, e );
+                Closing( this, new EventArgs() );
 			}
 		}
 		int _id = 0;
