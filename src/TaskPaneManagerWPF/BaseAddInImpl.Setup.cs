@@ -23,7 +23,7 @@ namespace Telbeno.Zalsatia.TaskPaneManager
             _documents = AddInContext.WordApplication.Documents;
             foreach (Document document in _documents)
             {
-                Application_NewDocument(document);
+                AddDocumentWrapper(document);
             }
         }
     }

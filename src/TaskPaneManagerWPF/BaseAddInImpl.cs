@@ -168,21 +168,21 @@ namespace Telbeno.Zalsatia.TaskPaneManager
         private void Application_WindowActivate(Microsoft.Office.Interop.Word.Document document, Microsoft.Office.Interop.Word.Window Wn)
         {
             // want to keep around some data for the Ribbon, not the entire doc
-            Application_NewDocument(document);
+            AddDocumentWrapper(document);
         }
 
         // called when a user creates a document (Word calls NewDocument)
         public void Application_DocumentNew(Microsoft.Office.Interop.Word.Document document)
         {
             RemoveOrphanDocuments();
-            Application_NewDocument(document);
+            AddDocumentWrapper(document);
         }
 
         // called when a user opens an existing document
         private void Application_DocumentOpen(Microsoft.Office.Interop.Word.Document document)
         {
             RemoveOrphanDocuments();
-            Application_NewDocument(document);
+            AddDocumentWrapper(document);
         }
 
         // this was created to cure a bug that happens when WPF Cue Card displays document load status after Word has closed a document.
@@ -215,7 +215,7 @@ namespace Telbeno.Zalsatia.TaskPaneManager
 
         }
 
-        private void Application_NewDocument(Microsoft.Office.Interop.Word.Document document)
+        private void AddDocumentWrapper(Microsoft.Office.Interop.Word.Document document)
         {
             try
             {
